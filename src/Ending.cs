@@ -1,0 +1,45 @@
+using System;
+using System.Collections;
+using System.Collections.Generic;
+using System.Linq;
+using UnityEngine;
+using UnityEngine.UI;
+using UnityEngine.VFX;
+
+public class Ending : MonoBehaviour
+{
+    public List<GameObject> spawnPoints;
+    public GameObject spaceShip;
+    public VisualEffect explosion;
+  
+    void Start()
+    {
+        StartCoroutine(DoAnimate());
+    }
+
+    public IEnumerator DoAnimate()
+    {
+        // Fires ten explosions half a second apart, each at a random spawn point, so the sequence
+        // lasts about five seconds before the ship is removed.
+        for(int i = 0; i < 10; i++)
+        {
+            Transform pos = spawnPoints[UnityEngine.Random.Range(0, spawnPoints.Count)].transform;
+            // Parented to the spawn point, so the explosion follows it; the zero position is in
+            // world space at creation.
+            VisualEffect c = Instantiate(explosion.gameObject, Vector3.zero, Quaternion.identity, pos)
+                .GetComponent<VisualEffect>();
+            c.Play();
+
+            yield return new WaitForSeconds(0.5f);
+        }
+
+        // The ship is destroyed only after all ten explosions have started.
+        Destroy(spaceShip);
+    }
+
+    // Update is called once per frame
+    void Update()
+    {
+        
+    }
+}

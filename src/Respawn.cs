@@ -1,0 +1,38 @@
+using System.Collections;
+using System.Collections.Generic;
+using UnityEngine;
+
+public class Respawn : MonoBehaviour
+{
+
+    public Destructible destructible;
+
+    // Update is called once per frame
+    void Update()
+    {
+        // Only negative health triggers respawn; exactly zero leaves the object dead.
+        if(destructible.GetHealth() < 0)
+        {
+            StartCoroutine(DoRespawn());
+        }
+    }
+
+    private IEnumerator DoRespawn()
+    {
+        // Deactivating stops Update, so the coroutine starts only once, even as it keeps running.
+        destructible.gameObject.SetActive(false);
+
+        yield return new WaitForSeconds(1);
+
+        // The object respawns at this component's position and rotation, with motion cleared.
+        destructible.transform.position = transform.position;
+        destructible.transform.rotation = transform.rotation;
+
+        destructible.GetComponent<Rigidbody>().velocity = Vector3.zero;
+        destructible.GetComponent<Rigidbody>().angularVelocity = Vector3.zero;
+
+        destructible.Reset();
+
+        destructible.gameObject.SetActive(true);
+    }
+}
