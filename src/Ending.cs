@@ -24,9 +24,8 @@ public class Ending : MonoBehaviour
         for(int i = 0; i < 10; i++)
         {
             Transform pos = spawnPoints[UnityEngine.Random.Range(0, spawnPoints.Count)].transform;
-            // Parented to the spawn point, so the explosion follows it; the zero position is in
-            // world space at creation.
-            VisualEffect c = Instantiate(explosion.gameObject, Vector3.zero, Quaternion.identity, pos)
+            // Placed at the spawn point and parented to it, so the explosion follows it.
+            VisualEffect c = Instantiate(explosion.gameObject, pos.position, Quaternion.identity, pos)
                 .GetComponent<VisualEffect>();
             c.Play();
 

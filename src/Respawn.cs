@@ -10,8 +10,8 @@ public class Respawn : MonoBehaviour
     // Update is called once per frame
     void Update()
     {
-        // Only negative health triggers respawn; exactly zero leaves the object dead.
-        if(destructible.GetHealth() < 0)
+        // Health at or below zero, where Destructible takes the object as dead, triggers respawn.
+        if(destructible.GetHealth() <= 0)
         {
             StartCoroutine(DoRespawn());
         }
