@@ -70,7 +70,7 @@ public static class Scenes
 
         // A turret above the path, its model facing down, powered by the energy generator.
         Turret turret = Add<Turret>("Turret", new Vector3(0, 20, 10));
-        turret.rotationSpeed = 90;
+        turret.rotationSpeed = 180;
         turret.gun = Gun(turret.gameObject, Quaternion.Euler(90, 0, 0), 2);
         EnergyPowered power = turret.gameObject.AddComponent<EnergyPowered>();
         power.noEnergyPrefab = Prefab("No energy").AddComponent<ParticleSystem>();
