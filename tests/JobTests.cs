@@ -92,7 +92,7 @@ public partial class GameTests
         Load("Main");
         UI ui = Find<UI>();
         Assert.Equal(ui.lockColor, ui.crosshair.color);
-        Find<PlayerShip>().transform.rotation = Quaternion.Euler(0, 180, 0);
+        Find<PlayerShip>().transform.rotation = Quaternion.Euler(0, 90, 0);
         Engine.Step();
         Assert.Equal(new Color(1, 1, 1), ui.crosshair.color);
     }
