@@ -24,6 +24,14 @@ public partial class GameTests
         Engine.Run(0.3F);
     }
 
+    // One full press of the trigger for a single frame.
+    static void FireOnce()
+    {
+        Input.Set("Fire", 1F);
+        Engine.Step();
+        Input.Set("Fire", 0F);
+    }
+
     static T Find<T>() => Object.FindObjectOfType<T>();
     static Laser[] Lasers => Object.FindObjectsOfType<Laser>();
     static PlayerInput Input => Find<PlayerInput>();

@@ -101,9 +101,7 @@ public partial class GameTests
     public void LaserDamagesADestructibleWithAnExplosionAndIsGone()
     {
         Load("Main");
-        Input.Set("Fire", 1F);
-        Engine.Step();
-        Input.Set("Fire", 0F);
+        FireOnce();
         Engine.Run(0.4F);
         Assert.Equal(3, Named("Energy generator").GetHealth());
         Assert.Equal(2, Object.FindObjectsOfType<VisualEffect>().Length);
@@ -118,9 +116,7 @@ public partial class GameTests
         Load("Main");
         Transform field = Find<ForceField>().transform;
         Find<PlayerShip>().transform.rotation = Quaternion.Euler(0, 90, 0);
-        Input.Set("Fire", 1F);
-        Engine.Step();
-        Input.Set("Fire", 0F);
+        FireOnce();
         Engine.Run(0.3F);
         Vector4 center = field.Cast<Transform>().First().GetComponent<Renderer>().material.GetVector("_SphereCenter");
         Assert.Equal(19, center.x, 0);

@@ -61,9 +61,7 @@ public partial class GameTests
         Gun gun = Find<PlayerShip>().gun;
         gun.ignoreCollisionsWith.Add(Named("Energy generator").gameObject);
         Named("Shield generator").transform.position = new Vector3(-20, 0, 50);
-        Input.Set("Fire", 1F);
-        Engine.Step();
-        Input.Set("Fire", 0F);
+        FireOnce();
         Engine.Run(1);
         Assert.Equal(5, Named("Energy generator").GetHealth());
         Assert.All(Object.FindObjectsOfType<UnityEngine.VFX.VisualEffect>(), e => Assert.InRange(e.transform.position.z, 68, 70));
@@ -73,9 +71,7 @@ public partial class GameTests
         gun.maxRange = 20;
         Named("Energy generator").transform.position = new Vector3(0, 0, 1);
         Engine.Run(1);
-        Input.Set("Fire", 1F);
-        Engine.Step();
-        Input.Set("Fire", 0F);
+        FireOnce();
         Laser laser = Lasers[0];
         for (int i = 0; i < 100 && (i == 0 || laser.GetComponent<Rigidbody>().velocity != Vector3.zero); i++)
         {
