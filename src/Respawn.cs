@@ -10,8 +10,9 @@ public class Respawn : MonoBehaviour
     // Update is called once per frame
     void Update()
     {
-        // Health at or below zero, where Destructible takes the object as dead, triggers respawn.
-        if(destructible.GetHealth() <= 0)
+        // Health at or below zero, where Destructible takes the object as dead, triggers respawn;
+        // the object is inactive while it waits, so the coroutine starts only once.
+        if(destructible.gameObject.activeSelf && destructible.GetHealth() <= 0)
         {
             StartCoroutine(DoRespawn());
         }
@@ -19,7 +20,7 @@ public class Respawn : MonoBehaviour
 
     private IEnumerator DoRespawn()
     {
-        // Deactivating stops Update, so the coroutine starts only once, even as it keeps running.
+        // Deactivating hides the object until it respawns.
         destructible.gameObject.SetActive(false);
 
         yield return new WaitForSeconds(1);

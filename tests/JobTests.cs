@@ -203,6 +203,9 @@ public partial class GameTests
         Assert.Equal(Vector3.zero, player.transform.position);
         Assert.Equal(Vector3.zero, player.GetComponent<Rigidbody>().velocity);
         Assert.Equal(10, player.GetHealth());
+        player.transform.position = new Vector3(3, 0, 5);
+        Engine.Run(0.5F);
+        Assert.Equal(new Vector3(3, 0, 5), player.transform.position);
     }
 
     [Fact]
