@@ -68,11 +68,11 @@ public class Turret : MonoBehaviour
 
         RaycastHit[] all = Physics.RaycastAll(gun.transform.position, direction, gun.GetLaserMaxDistance());
 
-        RaycastHit? lastAll = null;
+        RaycastHit? closest = null;
         foreach (RaycastHit h in all)
         {
             Debug.DrawRay(transform.position, h.point, Color.green, 1);
-            if (lastAll != null && h.distance >= lastAll.Value.distance)
+            if (closest != null && h.distance >= closest.Value.distance)
             {
                 continue;
             }
@@ -81,13 +81,13 @@ public class Turret : MonoBehaviour
             if (h.collider.gameObject.layer == 0 || 
                 h.collider.gameObject.layer == 8)
             {
-                lastAll = h;
+                closest = h;
             }
         }
 
         // Fires only when the nearest hit is on layer 8 and within rotationFreedom degrees of the
         // turret's forward.
-        if (lastAll != null && lastAll.Value.collider.gameObject.layer == 8 && Vector3.Angle(trueForward(), direction) < rotationFreedom)
+        if (closest != null && closest.Value.collider.gameObject.layer == 8 && Vector3.Angle(trueForward(), direction) < rotationFreedom)
         {
             return true;
         }
