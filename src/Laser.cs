@@ -97,7 +97,7 @@ public class Laser : MonoBehaviour
         {
             // Stops the laser, then shrinks it to 0.8^5, about a third of its size, over five
             // frames before removal.
-            r.velocity = Vector2.zero;
+            r.velocity = Vector3.zero;
             for (int i = 0; i < 5; i++)
             {
                 transform.localScale *= 0.8F;
